@@ -48,7 +48,7 @@ public class LightBeams : MonoBehaviour {
 
 	void SetMaterials(){
 		for( int i = 0; i < materials.Length; i++ ) {
-			int rand = Random.Range(0, colors.Length-1);
+			int rand = Random.Range(0, colors.Length);
 			materials[i].SetColor( "_Color", colors[rand]);
 		}
 	}

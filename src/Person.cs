@@ -162,7 +162,7 @@ public class Person : MonoBehaviour {
 			int x = posX + randX;
 			int y = posY + randY;
 
-			if( x > 0 && x < tm.tiles.GetLength(0) && y > 0 && y < tm.tiles.GetLength(1) && tm.tiles[x,y].type == 0 ) {
+			if( x >= 0 && x < tm.tiles.GetLength(0) && y >= 0 && y < tm.tiles.GetLength(1) && tm.tiles[x,y].type == 0 ) {
 				return new Coord( x, y );
 			}
 		}

@@ -32,9 +32,8 @@ public class PersonChunk : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Looks at one person per frame and shows them only if more than time_span / people.Length
-	/// seconds have built up since the last one. For example, 2 s over 20 people gives 0.1 s. An
-	/// empty array skips the loop.
+	/// Shows every person in turn, one each time_span / people.Length seconds. For example, 2 s
+	/// over 20 people gives 0.1 s. An empty array skips the loop.
 	/// </summary>
 	IEnumerator SpawnOverSeconds( float time_span ){
 		float t = 0;
@@ -43,12 +42,12 @@ public class PersonChunk : MonoBehaviour {
 		Vector3 nextPos = transform.position + new Vector3( 0, -4.1f, 0 );
 
 		foreach( Person person in people ) {
-			t += Time.deltaTime;
-			if( t-tprev > time_span/people.Length ) {
-				person.gameObject.SetActive( true );
-				tprev = t;
+			while( t < tprev ) {
+				t += Time.deltaTime;
+				yield return null;
 			}
-			yield return null;
+			person.gameObject.SetActive( true );
+			tprev += time_span/people.Length;
 		}
 
 		yield return null;
