@@ -10,10 +10,7 @@ public class TileManager : MonoBehaviour {
 	public int cols = 15;
 	public float width = 6f;
 	public float height = 6f;
-	/// <summary>
-	/// Color takes 0 to 1 components, so values above 1 saturate those channels.
-	/// </summary>
-	public Color warmColor = new Color(0f, 233f, 255f);
+	public Color warmColor = new Color(0f, 233f/255f, 255f/255f);
 	public Color hotColor = Color.red;
 	public Color explodeStartColor = Color.yellow;
 	public Color explodeEndColor = Color.white;
@@ -107,7 +104,7 @@ public class TileManager : MonoBehaviour {
 		while (t < 1f) {
 			// A tick_remaining of zero or less makes t jump to 1 or beyond at once, ending the
 			// lerp immediately.
-			t += Time.deltaTime / tick_remaining;
+			t += Time.deltaTime / Mathf.Max(tick_remaining, 0f);
 			m.SetColor("_Color", Color.Lerp(warmColor, hotColor, t));
 			yield return null;
 		}
@@ -128,7 +125,7 @@ public class TileManager : MonoBehaviour {
 		float t = 0f;
 		
 		while (t < 1f) {
-			t += Time.deltaTime / tick_remaining;
+			t += Time.deltaTime / Mathf.Max(tick_remaining, 0f);
 			m.SetColor("_Color", Color.Lerp(explodeStartColor, explodeEndColor, t));
 			yield return null;
 		}

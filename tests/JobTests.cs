@@ -111,6 +111,15 @@ public class JobTests {
 	}
 
 	[Fact]
+	public void BeatFloorColoursEndAfterAHitchPastTheTickAndItsHalf() {
+		Game();
+		Host.Run(4.5f);
+		Music.audio.time += 8;
+		Host.Run(5.5f);
+		Assert.InRange(tm.warming.color.r, 0.1f, 0.9f);
+	}
+
+	[Fact]
 	public void ButtonPressesOpenTheZoneGateAndSpawnTheNextCrowd() {
 		Game();
 		UILabel label = GameObject.FindGameObjectWithTag("ButtonCountLabel").GetComponent<UILabel>();

@@ -86,6 +86,7 @@ namespace UnityEngine {
 	public static class Mathf {
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Abs(float f) => Math.Abs(f);
+		public static float Max(float a, float b) => Math.Max(a, b);
 		public static float Clamp01(float value) => Math.Clamp(value, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	}
