@@ -42,8 +42,8 @@ public class TileGen : MonoBehaviour {
 		Music.currTick = 0f;
 		// Seconds per generation cycle: with tempo 120 and beatsPerGen 4, bps is 2 and tickDelta
 		// is 4 / 2 = 2 seconds.
-		bps = (float)tempo / 60f;
-		Music.tickDelta = ((float)beatsPerGen / bps);
+		bps = tempo / 60f;
+		Music.tickDelta = beatsPerGen / bps;
 		tm = GetComponent<TileManager>();
 		ButtonScript.Setup(tm);
 		// Queued through SetBPG, so the zone's beats per generation take effect at the start of
@@ -87,11 +87,11 @@ public class TileGen : MonoBehaviour {
 					// Check if bpg has changed
 					if (bpgChanged) {
 						beatsPerGen = newBPG;
-						Music.tickDelta = ((float)beatsPerGen / bps);
+						Music.tickDelta = beatsPerGen / bps;
 						bpgChanged = false;
 					}
 					if (tempoChanged) {
-						Music.tickDelta = ((float)beatsPerGen / bps);
+						Music.tickDelta = beatsPerGen / bps;
 						tempoChanged = false;
 					}
 
@@ -193,7 +193,7 @@ public class TileGen : MonoBehaviour {
 	/// </summary>
 	public void SetTempo(int tempo) {
 		this.tempo = tempo;
-		bps = (float)tempo / 60f;
+		bps = tempo / 60f;
 		tempoChanged = true;
 	}
 
