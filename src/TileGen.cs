@@ -203,9 +203,6 @@ public class TileGen : MonoBehaviour {
 		StartCoroutine(LoseSequence(10));
 	}
 
-	/// <summary>
-	/// The time_span argument is not used; the wait is fixed at 10 seconds.
-	/// </summary>
 	IEnumerator LoseSequence(float time_span) {
 		Music.isReady = false;
 		Music.isRunning = false;
@@ -215,7 +212,7 @@ public class TileGen : MonoBehaviour {
 		fader.Play();
 		player.transform.Find("DeathParticles").GetComponent<ParticleSystem>().Play();
 		player.transform.Find("DeathParticles").audio.Play();
-		yield return new WaitForSeconds(10f);
+		yield return new WaitForSeconds(time_span);
 		Application.LoadLevel("MainMenu");
 		yield return null;
 	}
