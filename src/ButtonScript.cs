@@ -22,8 +22,8 @@ public static class ButtonScript {
     /// Each zone is six rows across the full width: zone 0 spans y 0-5, zone 1 spans 6-11, zone 2
     /// spans 12-17.
     /// </summary>
-    public static Coord[] zoneMin = new Coord[3];
-    public static Coord[] zoneMax = new Coord[3];
+    public static Coord[] zoneMin = new Coord[zoneCount];
+    public static Coord[] zoneMax = new Coord[zoneCount];
 
     public static bool needButton = true;
     public static Gate currentGate;
