@@ -38,8 +38,6 @@ public class PersonChunk : MonoBehaviour {
 	IEnumerator SpawnOverSeconds( float time_span ){
 		float t = 0;
 		float tprev = 0;
-		Vector3 currentPos = transform.position;
-		Vector3 nextPos = transform.position + new Vector3( 0, -4.1f, 0 );
 
 		foreach( Person person in people ) {
 			while( t < tprev ) {

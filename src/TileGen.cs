@@ -174,8 +174,7 @@ public class TileGen : MonoBehaviour {
 		int cols = tm.cols;
 		for (int j = 0; j < rows; j++) {
 			for (int i = 0; i < cols; i++) {
-				Tile t = tm.tiles[i,j];
-				if (t.type == 1) {
+				if (tm.tiles[i, j].type == 1) {
 					tm.tiles[i, j].SetType(2);
 					tm.TileChanged(i,j);
 				}

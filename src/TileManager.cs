@@ -72,8 +72,7 @@ public class TileManager : MonoBehaviour {
 		t.particles.gameObject.SetActive(false);
 		t.audio.Stop();
 		if (t.type == 1) {
-			Transform quad = t.quad;
-			quad.renderer.material = warming;
+			t.quad.renderer.material = warming;
 		}
 		else if (t.type == 2) {
 			t.isExploding = true;
