@@ -5,10 +5,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/PLAN.md: each starts a level from the example's host with a fixed seed
-/// and runs the stand-in's frame loop.
+/// Each test starts a level from the example's host with a fixed seed and runs the stand-in's frame
+/// loop.
 /// </summary>
-public class JobTests {
+public class GameTests {
 	static TileManager tm;
 
 	/// <summary>
